@@ -78,9 +78,8 @@ public class KinectTriggerAdjust : MonoBehaviour {
         Debug.Log("Reset");
         // Ratio to the current size, e.g. 0.45 / 0.36 = 1.25 scales everything up by a quarter.
         float diff = dist / currentDist;
-        transform.localPosition *= diff;
-        // GetComponentsInChildren also returns this transform, so its localPosition is scaled
-        // twice per reset.
+        // GetComponentsInChildren also returns this transform, so its localPosition is scaled here
+        // once with the zones.
         foreach (Transform child in transform.GetComponentsInChildren<Transform>()) {
             child.localPosition *= diff;
             // Only leaf zones are scaled; scaling parents too would compound the factor on their

@@ -186,4 +186,22 @@ public class JobTests : GameTest {
 		Run("joint HandLeft 0.1 1.1 2", "wait 0.1", "touch Minus_Left 0.8");
 		Assert.Equal(new[] { Command.COMMAND_MINUS }, fired);
 	}
+
+	[Fact]
+	public void ZonesRescaleOnceToThePlayersBuild() {
+		Transform zones = Find("GestureZones").transform;
+		Transform zone = Find("Plus_Left").transform;
+		Vector3 zonesPosition = zones.localPosition, position = zone.localPosition, scale = zone.localScale;
+		Run("joint Hip 0 0.5 2", "wait 0.2");
+		Assert.Equal(zonesPosition, zones.localPosition);
+		Run("joint Hip 0 0.78 2", "wait 0.2", "wait 0.5");
+		float ratio = (1.3f - 0.78f) / 0.3f;
+		AssertNear(zonesPosition * ratio, zones.localPosition);
+		AssertNear(position * ratio, zone.localPosition);
+		AssertNear(scale * ratio, zone.localScale);
+	}
+
+	static void AssertNear(Vector3 expected, Vector3 actual) {
+		Assert.True((expected - actual).magnitude < 1e-4f, expected + " != " + actual);
+	}
 }
