@@ -7,7 +7,6 @@ namespace UnityEngine {
 		public float x, y, z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) : this(x, y, 0f) {}
 
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
@@ -65,9 +64,7 @@ namespace UnityEngine {
 		public const float Deg2Rad = PI / 180f;
 
 		public static int Min(int a, int b) { return Math.Min(a, b); }
-		public static float Min(float a, float b) { return Math.Min(a, b); }
 		public static int Max(int a, int b) { return Math.Max(a, b); }
-		public static float Max(float a, float b) { return Math.Max(a, b); }
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
@@ -93,7 +90,7 @@ namespace UnityEngine {
 
 		/// <summary>Both ends included.</summary>
 		public static float Range(float min, float max) {
-			return min + (float)random.NextDouble() * (max - min);
+			return min + random.Next(0, 1 << 24) / (float)((1 << 24) - 1) * (max - min);
 		}
 	}
 }

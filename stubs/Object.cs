@@ -25,8 +25,6 @@ namespace UnityEngine {
 
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-		public override string ToString() { return name; }
-
 		/// <summary>Takes effect at the end of the frame.</summary>
 		public static void Destroy(Object obj) {
 			if ((object)obj != null)
@@ -86,8 +84,6 @@ namespace UnityEngine {
 		internal List<Component> components = new List<Component>();
 		internal bool isPrefab;
 		public Transform transform;
-
-		public GameObject() : this("New Game Object") {}
 
 		public GameObject(string name) {
 			this.name = name;
@@ -185,7 +181,6 @@ namespace UnityEngine {
 		public AudioSource audio { get { return gameObject.audio; } }
 
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
-		public T GetComponentInChildren<T>() where T : class { return gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : class { return gameObject.GetComponentsInChildren<T>(); }
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
