@@ -83,9 +83,6 @@ public static class Scenes {
 		menu.audio = main.AddComponent<AudioSource>();
 		menu.wheel = Wheel();
 		effect.kgc = KinectRig();
-		effect.levelNumObj = Text("LevelNum", "1", true, 0, 6, 0, null);
-		effect.refPrefab = refNumber;
-		effect.refOrigin = Obj("RefOrigin", 0, -6, 0);
 		effect.chargingBar = Shown("ChargingBar", false, "charging_bar", 0, -8, 0);
 		effect.diveGoal = Obj("DiveGoal", 0, 0, 50);
 		effect.levelPrefab = levelSprite;

@@ -48,6 +48,7 @@ public class KinectTests : GameTest {
 		var fired = Commands();
 		Run("touch Multiply_Left Multiply_Right 0.8");
 		Assert.Empty(fired);
+		charger.Register(0, 0, "Plus", "PlusEvent", "Plus", 0.6f);
 		Assert.Null(charger.GetGestureBlock(0));
 	}
 
