@@ -148,7 +148,7 @@ public static class Scenes {
 		effect.retryBG = Shown("Retry", false, "retry", 4, -6, 0);
 		effect.retryCharge = Shown("RetryCharge", false, "retry_charge", 4, -6, 0);
 		effect.readyGoAudio = Obj("ReadyGoAudio");
-		effect.readyGoAudio.AddComponent<AudioSource>().clip = Clip("ready_go");
+		effect.readyGoAudio.AddComponent<AudioSource>();
 		effect.hitParticlePrefab = effect.comboBurstParticlePrefab = particle;
 		effect.heartParticlePrefab = effect.explodeParticlePrefab = particle;
 		effect.lightningPrefeb = effect.lightningPrefebLight = lightning;
@@ -180,7 +180,7 @@ public static class Scenes {
 	static void MainCamera() {
 		GameObject camera = Obj("Main Camera", 0, 0, -10);
 		camera.AddComponent<Camera>();
-		camera.AddComponent<AudioSource>().clip = Clip("music");
+		camera.AddComponent<AudioSource>();
 	}
 
 	/// <summary>

@@ -174,7 +174,7 @@ namespace UnityEngine {
 
 		static void Call(MonoBehaviour b, string name) {
 			MethodInfo method = FindMessageMethod(b.GetType(), name, null);
-			if (method != null && method.GetParameters().Length == 0)
+			if (method != null)
 				Invoke(b, method, new object[0]);
 		}
 
