@@ -81,9 +81,9 @@ public class GameController : MonoBehaviour {
     {
         targetController.DestroyTarget(target);
 
-        CurrentLevel.HP -= 1;
         if (!gameFinished)
         {
+            CurrentLevel.HP -= 1;
             // At HP 0 this still shows damage texture 5 and removes the last heart, HP0, before
             // the finish screen.
             if (CurrentLevel.HP >= 0)

@@ -90,8 +90,8 @@ public class NumberGenerator : MonoBehaviour {
             reference = currentNum;
             targets = new int[2];
 
-            // The max is exclusive: reference 4 with limit 10 gives delta 1..6.
-            int delta = Random.Range(1, Mathf.Min(10, targetLimit - reference + 1));
+            // The max is exclusive: reference 4 with limit 10 gives delta 1..6, with no limit 1..9.
+            int delta = Random.Range(1, targetLimit < 0 ? 10 : Mathf.Min(10, targetLimit - reference + 1));
             // delta equal to reference is moved because reference - delta would be 0.
             if (delta == reference)
                 if (delta == (targetLimit - reference))

@@ -197,13 +197,14 @@ public class TargetController : MonoBehaviour {
 		// Destroyed after the shot effect but before the particle effect, using the position saved
 		// earlier.
 		DestroyTarget(target);
+		bool wasLast = !hasTargetsLeft();
 
 		yield return StartCoroutine(visualEffect.ProjectileParticlesToCombo(pos, 0.8f));
 
 		GameObject.Find("Audio2").GetComponent<AudioSource>().PlayOneShot(Resources.Load("Sounds/SoundEffect/GainPoints") as AudioClip);
 
-		// The next wave is loaded once the last target is gone, before the score animation starts.
-		if (!hasTargetsLeft()) {
+		// The hit that removed the last target loads the next wave, before the score animation starts.
+		if (wasLast) {
 			gameController.LoadTarget();
 		}
 		StartCoroutine(AddScore(score, 0.5f));
@@ -226,12 +227,15 @@ public class TargetController : MonoBehaviour {
 
 	private IEnumerator AddScore(int score, float length) {
 		float timer = 0f;
-		// Accumulates in a float because per-frame increments are fractional; the score stored is
-		// truncated each frame, so the final total can fall a little short of the full amount.
-		float temp = CurrentLevel.score;
+		// Accumulates in a float because per-frame increments are fractional; only the whole points
+		// not yet added go to the score, so animations running at once add up, and the final total
+		// can fall a little short of the full amount.
+		float temp = 0f;
+		int added = 0;
 		while (timer < length) {
 			temp += (score * Time.deltaTime/length);
-			CurrentLevel.score = (int)temp;
+			CurrentLevel.score += (int)temp - added;
+			added = (int)temp;
 			timer += Time.deltaTime;
 			yield return null;
 		}

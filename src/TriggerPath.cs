@@ -65,7 +65,7 @@ public class TriggerPath {
                     path[current + 2].isReady = true;   // enable next next one
                     current++;
                 }
-            } else if (time >= path[current].timeLimit) {
+            } else if (time >= path[current + 1].timeLimit) {
                 // not found current one in time. reset
                 isOnTrack = false;
                 // Disarms the awaited trigger, but one already checked but not yet read stays

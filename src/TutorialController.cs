@@ -61,6 +61,11 @@ public class TutorialController : MonoBehaviour {
     /// </summary>
     private bool lockRight = true;
 
+    /// <summary>
+    /// Set once a fade-and-load has begun, so Space starts no second one.
+    /// </summary>
+    private bool isLeaving;
+
 	// Use this for initialization
 	void Start () {
         inputController = GetComponent<InputController>();
@@ -92,13 +97,14 @@ public class TutorialController : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-	    // Each Space press starts another fade-and-load.
-	    if(Input.GetKeyDown(KeyCode.Space)){
+	    // Space starts the fade-and-load unless one is already running.
+	    if(!isLeaving && Input.GetKeyDown(KeyCode.Space)){
 	        StartCoroutine(skipTutorial());
 	    }
 	}
 
 	IEnumerator skipTutorial(){
+		isLeaving = true;
 		yield return StartCoroutine(visualEffect.FadeToBlack(2f));
 		// The rotate lesson goes back to the menu; the operator lessons go on to the main game.
 		if (tutorialType == TutorialType.ROTATE)
@@ -217,6 +223,7 @@ public class TutorialController : MonoBehaviour {
         // Locks every gesture before leaving so no more input arrives during the fade.
         KinectGestureController.SetUnlockAll(false);
 
+        isLeaving = true;
         yield return StartCoroutine(visualEffect.FadeToBlack(2f));
         Application.LoadLevel("menu");
     }
@@ -246,6 +253,7 @@ public class TutorialController : MonoBehaviour {
         // the same 5.5 s.
         yield return new WaitForSeconds(5.5f);
 
+        isLeaving = true;
         yield return StartCoroutine(visualEffect.FadeToBlack(2f));
         Application.LoadLevel("MainGame");
     }
@@ -274,6 +282,7 @@ public class TutorialController : MonoBehaviour {
         KinectGestureController.SetUnlockAll(false);
         yield return new WaitForSeconds(5.5f);
 
+        isLeaving = true;
         yield return StartCoroutine(visualEffect.FadeToBlack(2f));
         Application.LoadLevel("MainGame");
     }
@@ -302,6 +311,7 @@ public class TutorialController : MonoBehaviour {
         KinectGestureController.SetUnlockAll(false);
         yield return new WaitForSeconds(5.5f);
 
+        isLeaving = true;
         yield return StartCoroutine(visualEffect.FadeToBlack(2f));
         Application.LoadLevel("MainGame");
     }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Xunit;
 
@@ -43,13 +45,18 @@ public class NumberGeneratorTests {
 
 	[Fact]
 	public void ReferenceRangeZeroKeepsThePlayerNumberAtTheWheel() {
+		HashSet<int> deltas = new HashSet<int>();
 		for (int i = 0; i < 100; i++) {
 			NumberGenerator.TargetInfo one = NumberGenerator.Generate(0x11000, 7);
 			Assert.Equal(one.reference + 7, one.targets[0]);
 			NumberGenerator.TargetInfo two = NumberGenerator.Generate(0x23000, 4);
 			Assert.Equal(2, two.targets.Length);
 			Assert.All(two.targets, value => Assert.True(Solvable(two, value, NumberGenerator.OPERATOR_PLUS | NumberGenerator.OPERATOR_MINUS, 4, 4)));
+			NumberGenerator.TargetInfo free = NumberGenerator.Generate(0x21100, 4);
+			Assert.All(free.targets, value => Assert.True(Solvable(free, value, NumberGenerator.OPERATOR_PLUS | NumberGenerator.OPERATOR_MINUS, 4, 4)));
+			deltas.Add(free.reference);
 		}
+		Assert.Equal(new[] { 1, 2, 3, 5, 6, 7, 8, 9 }, deltas.OrderBy(delta => delta));
 	}
 
 	[Fact]

@@ -33,6 +33,22 @@ public class RoundTests : GameTest {
 	}
 
 	[Fact]
+	public void OneShotThroughEqualMeteorsScoresEachAndLoadsOneWave() {
+		Play(1111, 0x21000, 0x11000, 0x11000);
+		Run("wait 0.5");
+		TargetController targets = Find("MainController").GetComponent<TargetController>();
+		int[] values = (int[])Field("targetValue").GetValue(targets);
+		GameObject[] meteors = (GameObject[])Field("currentTargetObject").GetValue(targets);
+		float worth = meteors.Sum(meteor => meteor.GetComponent<TargetNum>().Score);
+		values[0] = values[1] = 20;
+		targets.CheckResult(20);
+		Run("wait 3");
+		Assert.InRange(CurrentLevel.score, worth - 15, worth);
+		Assert.False(CurrentLevel.current.HasFinished());
+		Assert.Empty(errors);
+	}
+
+	[Fact]
 	public void LevelCodeDigitsUnlockTheirGestures() {
 		Play(110, 0x14001);
 		Assert.False(KinectGestureController.GetUnlock("PLUS"));

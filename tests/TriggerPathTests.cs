@@ -18,7 +18,7 @@ public class TriggerPathTests {
 	public void SequenceInTimeIsRecognisedAndALateStepResets() {
 		TriggerObject[] steps = new TriggerObject[3];
 		for (int i = 0; i < 3; i++)
-			steps[i] = new TriggerObject { td = new GameObject("Step" + i).AddComponent<TriggerDetect>(), timeLimit = 0.2f, order = i };
+			steps[i] = new TriggerObject { td = new GameObject("Step" + i).AddComponent<TriggerDetect>(), timeLimit = i == 0 ? 1f : 0.2f, order = i };
 		TriggerPath path = new TriggerPath { pathArray = steps };
 		path.Start();
 		path.ActivatePath();
