@@ -88,6 +88,8 @@ public class CentralNumberController : MonoBehaviour {
         iTween.AudioTo(Camera.mainCamera.gameObject, 0F, 1F, 1F);
         // Yielding waits for the fade, so the scene loads only once the screen is black.
         yield return StartCoroutine(visualEffect.FadeToBlack(1F));
+        // A saved round reloads the level list, so the replay takes its level, with the new best, from it.
+        CurrentLevel.current = LevelInfo.levels[CurrentLevel.levelNum];
         Application.LoadLevel(Application.loadedLevel);
     }
 

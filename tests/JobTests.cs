@@ -153,7 +153,9 @@ public class JobTests : GameTest {
 		Assert.Equal("MainGame", Scene);
 		Assert.Equal(0, CurrentLevel.score);
 
-		Run("Space", "wait 5", "P 0.7");
+		Run("Space", "wait 5");
+		Assert.Equal((int)score, LevelInfo.levels[0].Score);
+		Run("P 0.7");
 		Assert.Equal(1f, Find("OKCharge").transform.localScale.x);
 		Run("wait 1");
 		Assert.Equal("menu", Scene);
